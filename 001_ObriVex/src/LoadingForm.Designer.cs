@@ -43,13 +43,15 @@ namespace ObriVex
             ClientSize = new Size(275, 18);
             ControlBox = false;
             Controls.Add(progBarStatus);
+            // The caption goes before the border style: Mono's X11 driver fails drawing a
+            // FixedSingle border without a control box when the caption is set after it.
+            Text = "資料載入中 請稍候...";
             FormBorderStyle = FormBorderStyle.FixedSingle;
             Icon = (Icon)resources.GetObject("$this.Icon");
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "LoadingForm";
             StartPosition = FormStartPosition.CenterScreen;
-            Text = "資料載入中 請稍候...";
             TopMost = true;
             Load += SecurityDataVerifier_Load;
             ResumeLayout(false);
