@@ -213,7 +213,7 @@ namespace Going9Cleanup
         {
             foreach (IMEInfo info in imeInfo)
             {
-                if (info.ImeKL == target)
+                if (string.Equals(info.ImeKL, target, StringComparison.OrdinalIgnoreCase))
                 {
                     return true;
                 }
@@ -264,7 +264,7 @@ namespace Going9Cleanup
                     {
                         // Only layout IDs starting with "E" are checked; a subkey with no "Ime
                         // File" value throws, and the catch keeps the layouts found so far.
-                        if (reglocation.StartsWith("E"))
+                        if (reglocation.StartsWith("E", StringComparison.OrdinalIgnoreCase))
                         {
                             using (RegistryKey getKBlayout = regKey.OpenSubKey(reglocation))
                             {
