@@ -93,32 +93,32 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern uint GetCurrentThreadId();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??2@YAPAXI@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??2@YAPAXI@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* @new(uint p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??_U@YAPAXI@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??_U@YAPAXI@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void ReleaseText(char* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??_V@YAXPAX@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??_V@YAXPAX@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void DeleteTextArray(char* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??1type_info@@UAE@XZ", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "??1type_info@@UAE@XZ", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void TypeInfoCleanup();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?operator_delete@@YAXPAXI@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?operator_delete@@YAXPAXI@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void delete(void* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?_onexit_m@@YAP6AHP6AX_N@ZPAP6AXXZ@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?_onexit_m@@YAP6AHP6AX_N@ZPAP6AXXZ@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -129,7 +129,7 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int TlsSetValue(uint p0, void* p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "atoi", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "atoi", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int atoi(sbyte* p0);
@@ -154,47 +154,47 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void EnterCriticalSection(_RTL_CRITICAL_SECTION* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxQueryExceptionSize@@YAHXZ", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxQueryExceptionSize@@YAHXZ", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern int __CxxQueryExceptionSize();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxDetectRethrow@@YAHPAX@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxDetectRethrow@@YAHPAX@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int __CxxDetectRethrow(void* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.StdCall, EntryPoint = "_CxxThrowException", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "_CxxThrowException", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxUnregisterExceptionObject@@YAXPAXH@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxUnregisterExceptionObject@@YAXPAXH@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void __CxxUnregisterExceptionObject(void* p0, int p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxExceptionFilter@@YAHPAU_EXCEPTION_POINTERS@@PAXHPAU_CATCHABLETYPE@@@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxExceptionFilter@@YAHPAU_EXCEPTION_POINTERS@@PAXHPAU_CATCHABLETYPE@@@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxRegisterExceptionObject@@YAHPAU_EXCEPTION_POINTERS@@PAU_s__RTtlMapStaticMemoryAllocator@@@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__CxxRegisterExceptionObject@@YAHPAU_EXCEPTION_POINTERS@@PAU_s__RTtlMapStaticMemoryAllocator@@@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int __CxxRegisterExceptionObject(void* p0, void* p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "memmove", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "memmove", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* memmove(void* p0, void* p1, uint p2);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__FrameUnwindFilter@@YAHPAU_EXCEPTION_POINTERS@@@Z", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?__FrameUnwindFilter@@YAHPAU_EXCEPTION_POINTERS@@@Z", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?terminate@@YAXXZ", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?terminate@@YAXXZ", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void terminate();
@@ -345,22 +345,22 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void DestroyHolderC(std.HolderC* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookA();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookB(int p0, int p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void NativeHookC(int p0, char* p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookD();
@@ -369,12 +369,12 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe AVInputCommand* ConstructInputCommand(AVInputCommand* p0, uint p1, AVKeyModifiers p2, AVInputCommand.CommandType p3);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void FreeMemory(void* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingUI.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe IGoingUIServices* goingUIServices();
@@ -456,57 +456,57 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void GORCServerUIToApCommand(uint p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookE();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookE(int p0, int p1, int p2);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookF();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookG();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void NativeHookH(char* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe std.exception* CopyException(std.exception* p0, std.exception* p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void DestroyException(std.exception* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookI(int p0, int p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookJ();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookK();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void ReleaseBlock(std.SharedBlock* p0);
@@ -576,17 +576,17 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe std.AnsiString* U16ToU8(std.AnsiString* p0, std.WideString* p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int wcscpy_s(char* p0, uint p1, char* p2);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookL();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookM();
@@ -762,37 +762,37 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void ReleaseContext(ApContextManager* p0, ApContext* p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int wcsncpy_s(char* p0, uint p1, char* p2, uint p3);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void ReleaseBlock(std.SharedBlock* p0, int p1);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void DestroyServerServices(IGoingServerServices* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookN();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void NativeHookO(sbyte* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void NativeHookP(sbyte* p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("GoingKernel.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void NativeHookQ();
@@ -848,7 +848,7 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* _getFiberPtrId();
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void _amsg_exit(int p0);
@@ -862,7 +862,7 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void Sleep(uint p0);
 
-	[DllImportAttribute("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+	[DllImportAttribute("msvcr120.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern void _cexit();
