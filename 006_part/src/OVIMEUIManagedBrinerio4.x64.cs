@@ -5,7 +5,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
-using b;
+using CrtSupport;
 using GOForms;
 using GOForms.GOWidgets;
 
@@ -171,7 +171,7 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.n* U16ToU8(std.n* p0, std.o* p1);
+	internal extern unsafe static std.AnsiString* U16ToU8(std.AnsiString* p0, std.WideString* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -191,7 +191,7 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.o* U8ToU16(std.o* p0, std.n* p1);
+	internal extern unsafe static std.WideString* U8ToU16(std.WideString* p0, std.AnsiString* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -199,7 +199,7 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.o* PathToWideString(AVPath* p0, std.o* p1);
+	internal extern unsafe static std.WideString* PathToWideString(AVPath* p0, std.WideString* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -215,7 +215,7 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.aq* AppendString(std.aq* p0, std.n* p1);
+	internal extern unsafe static std.aq* AppendString(std.aq* p0, std.AnsiString* p1);
 
 	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -258,12 +258,12 @@ internal partial class Module1 {
 	internal static unsafe void delete(void* A_0, void* A_1) {
 	}
 
-	internal static unsafe void DestroyString(std.n* t) {
-		kq(t, true, 0uL);
+	internal static unsafe void DestroyString(std.AnsiString* t) {
+		TidyAnsiString(t, true, 0uL);
 	}
 
-	internal static unsafe void DestroyWideString(std.o* t) {
-		ks(t, true, 0uL);
+	internal static unsafe void DestroyWideString(std.WideString* t) {
+		TidyWideString(t, true, 0uL);
 	}
 
 	/// <summary>
@@ -306,7 +306,7 @@ internal partial class Module1 {
 		UiLayer.Instance.FireActiveModuleChangedEvent(activeModuleId);
 	}
 
-	internal static unsafe void SetConfigs(GoingUIServices* t, std.o* configs) {
+	internal static unsafe void SetConfigs(GoingUIServices* t, std.WideString* configs) {
 		GoingUIServices.GoingKernelRootStorage.SetConfigs(configs);
 	}
 
@@ -553,12 +553,12 @@ internal partial class Module1 {
 	[return: MarshalAs(UnmanagedType.U1)]
 	[SecuritySafeCritical]
 	internal static bool NeedsInitialization() {
-		return (pd() && !Module1.jq) || (pe() && !Module1.jt && (int)Module1.__native_startup_state == 0);
+		return (UsesAppDomainInit() && !Module1.s_appDomainInitialized) || (UsesProcessInit() && !Module1.s_processInitialized && (int)Module1.__native_startup_state == 0);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool InitializationFlag() {
-		return Module1.js;
+		return Module1.s_isInitialized;
 	}
 
 	internal static void ResetInitialized() {
@@ -590,13 +590,13 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// The message is set before ph runs, so a failure in ph is reported as a default-domain
+	/// The message is set before RunDefaultDomainInit runs, so a failure in RunDefaultDomainInit is reported as a default-domain
 	/// failure.
 	/// </summary>
 	[SecurityCritical]
 	internal static unsafe void InitializeDefaultDomain(LanguageSupport* t) {
-		SetHandleTarget((bl*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		ph();
+		SetHandleTarget((HandleHolder*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		RunDefaultDomainInit();
 	}
 
 	[SecurityCritical]
@@ -604,7 +604,7 @@ internal partial class Module1 {
 	internal static unsafe void RegisterUnloadEvents(LanguageSupport* t) {
 		// DomainUnload is registered only after the message is set, so a failure during
 		// registration reports this text.
-		SetHandleTarget((bl*)t, "The C++ module failed to load during registration for the unload events.\n");
+		SetHandleTarget((HandleHolder*)t, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(DomainUnload);
 	}
 
@@ -614,20 +614,20 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// Clears jq and jt so NeedsInitialization can report true again. _cexit runs only when jx is
+	/// Clears s_appDomainInitialized and s_processInitialized so NeedsInitialization can report true again. _cexit runs only when s_nativeInitialized is
 	/// set, and native startup state goes back to uninitialized so native init can run again later.
 	/// Always returns 0.
 	/// </summary>
 	[SecurityCritical]
 	internal static unsafe int ExitCallback(void* cookie) {
 		_exit_callback();
-		Module1.jq = false;
-		if (Module1.jx) {
+		Module1.s_appDomainInitialized = false;
+		if (Module1.s_nativeInitialized) {
 			_cexit();
-			Module1.__native_startup_state = __enative_startup_state.__uninitialized;
-			Module1.jx = false;
+			Module1.__native_startup_state = __enative_startup_state.Uninitialized;
+			Module1.s_nativeInitialized = false;
 		}
-		Module1.jt = false;
+		Module1.s_processInitialized = false;
 		return 0;
 	}
 
@@ -636,10 +636,10 @@ internal partial class Module1 {
 	[PrePrepareMethod]
 	internal static void DomainUnload(object source, EventArgs arguments) {
 		if (Module1.initialized != 0 && Interlocked.Exchange(ref Module1.uninitialized, 1) == 0) {
-			bool flag = Interlocked.Decrement(ref ju) == 0;
+			bool flag = Interlocked.Decrement(ref s_domainCount) == 0;
 			AppExitCallback();
 			if (flag) {
-				py();
+				FinishProcessCleanup();
 			}
 		}
 	}
@@ -649,10 +649,10 @@ internal partial class Module1 {
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	internal static unsafe void Cleanup(LanguageSupport* t, Exception innerException) {
 		try {
-			bool flag = Interlocked.Decrement(ref ju) == 0;
+			bool flag = Interlocked.Decrement(ref s_domainCount) == 0;
 			AppExitCallback();
 			if (flag) {
-				py();
+				FinishProcessCleanup();
 			}
 		}
 		catch (Exception nestedException) {
@@ -668,17 +668,17 @@ internal partial class Module1 {
 	/// </summary>
 	[SecurityCritical]
 	internal static unsafe LanguageSupport* ConstructLanguageSupport(LanguageSupport* t) {
-		AllocHandle((bl*)t);
+		AllocHandle((HandleHolder*)t);
 		return t;
 	}
 
 	[SecurityCritical]
 	internal static unsafe void DestructLanguageSupport(LanguageSupport* t) {
-		FreeHandle((bl*)t);
+		FreeHandle((HandleHolder*)t);
 	}
 
 	/// <summary>
-	/// Increments ju inside the finally of an empty try within a constrained region, so the
+	/// Increments s_domainCount inside the finally of an empty try within a constrained region, so the
 	/// increment cannot be cut off halfway. flag records that it ran, so the catch blocks undo only
 	/// an increment that really happened. On any failure the message currently held in the handle
 	/// becomes the ModuleLoadException text, so each stage stores its own message before it does
@@ -693,31 +693,31 @@ internal partial class Module1 {
 		try {
 			// Stores the generic message first. A later stage such as the default-domain or
 			// unload-event setup overwrites it with a more specific one before running.
-			SetHandleTarget((bl*)t, "The C++ module failed to load.\n");
+			SetHandleTarget((HandleHolder*)t, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try {
 			}
 			finally {
-				Interlocked.Increment(ref ju);
+				Interlocked.Increment(ref s_domainCount);
 				flag = true;
 			}
-			pv(t);
+			InitializeModuleCore(t);
 		}
 		catch (Exception exception) {
-			// Cleanup decrements ju, so it must run only after the finally above has incremented
+			// Cleanup decrements s_domainCount, so it must run only after the finally above has incremented
 			// it.
 			if (flag) {
 				Cleanup(t, exception);
 			}
 			// Reads back whichever message the last stage to start stored in the handle.
-			string errorMessage = GetHandleTarget((bl*)t);
+			string errorMessage = GetHandleTarget((HandleHolder*)t);
 			ThrowModuleLoadException(errorMessage, exception);
 		}
 		catch {
 			if (flag) {
 				Cleanup(t, null);
 			}
-			string errorMessage2 = GetHandleTarget((bl*)t);
+			string errorMessage2 = GetHandleTarget((HandleHolder*)t);
 			ThrowModuleLoadException(errorMessage2, null);
 		}
 	}
@@ -728,7 +728,7 @@ internal partial class Module1 {
 	/// </summary>
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe bl* AllocHandle(bl* t) {
+	internal static unsafe HandleHolder* AllocHandle(HandleHolder* t) {
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)t = (long)(void*)intPtr;
 		return t;
@@ -736,7 +736,7 @@ internal partial class Module1 {
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(bl* t) {
+	internal static unsafe void FreeHandle(HandleHolder* t) {
 		void* value = (void*)(*(long*)t);
 		IntPtr value2 = new IntPtr(value);
 		GCHandle gCHandle = (GCHandle)value2;
@@ -746,7 +746,7 @@ internal partial class Module1 {
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe bl* SetHandleTarget(bl* x, string t) {
+	internal static unsafe HandleHolder* SetHandleTarget(HandleHolder* x, string t) {
 		long value = *(long*)x;
 		IntPtr value2 = new IntPtr(value);
 		GCHandle gCHandle = (GCHandle)value2;
@@ -755,7 +755,7 @@ internal partial class Module1 {
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe string GetHandleTarget(bl* t) {
+	internal static unsafe string GetHandleTarget(HandleHolder* t) {
 		void* value = (void*)(*(long*)t);
 		IntPtr value2 = new IntPtr(value);
 		GCHandle gCHandle = (GCHandle)value2;
@@ -776,19 +776,19 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	internal static unsafe void SetLockObject(object value) {
 		Module1.lockHandle = (void*)0;
-		ql(value);
+		StoreLockObject(value);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
 	internal static bool IsLockInitialized() {
-		return qm() != null;
+		return GetLockObject() != null;
 	}
 
 	/// <summary>
 	/// Creates the lock object on the first reference and restarts the count from 0. Each
-	/// AddLockRef needs a matching ReleaseLockRef, and the count returning to 0 calls qn.
+	/// AddLockRef needs a matching ReleaseLockRef, and the count returning to 0 calls DestroyLockObject.
 	/// </summary>
 	[DebuggerStepThrough]
 	[SecurityCritical]
@@ -805,20 +805,20 @@ internal partial class Module1 {
 	internal unsafe static void ReleaseLockRef() {
 		Module1.lockCount--;
 		if (Module1.lockCount == 0) {
-			qn();
+			DestroyLockObject();
 		}
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal static void EnterLock() {
-		Monitor.Enter(qm());
+		Monitor.Enter(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void ExitLock() {
-		Monitor.Exit(qm());
+		Monitor.Exit(GetLockObject());
 	}
 
 	[SecurityCritical]
@@ -871,9 +871,9 @@ internal partial class Module1 {
 		int result = 0;
 		if (AcquireLock() == flag) {
 			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			Module1.kf = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
-			Module1.kg = Module1.kf;
-			Module1.ke = 32uL;
+			Module1.s_exitListBegin = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			Module1.s_exitListEnd = Module1.s_exitListBegin;
+			Module1.s_exitListSize = 32uL;
 			result = 1;
 		}
 		return result;
