@@ -590,8 +590,8 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// The message is set before RunDefaultDomainInit runs, so a failure in RunDefaultDomainInit is reported as a default-domain
-	/// failure.
+	/// The message is set before RunDefaultDomainInit runs, so a failure in RunDefaultDomainInit is
+	/// reported as a default-domain failure.
 	/// </summary>
 	[SecurityCritical]
 	internal static unsafe void InitializeDefaultDomain(LanguageSupport* t) {
@@ -614,9 +614,9 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// Clears s_appDomainInitialized and s_processInitialized so NeedsInitialization can report true again. _cexit runs only when s_nativeInitialized is
-	/// set, and native startup state goes back to uninitialized so native init can run again later.
-	/// Always returns 0.
+	/// Clears s_appDomainInitialized and s_processInitialized so NeedsInitialization can report true
+	/// again. _cexit runs only when s_nativeInitialized is set, and native startup state goes back to
+	/// uninitialized so native init can run again later. Always returns 0.
 	/// </summary>
 	[SecurityCritical]
 	internal static unsafe int ExitCallback(void* cookie) {
