@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Going9.TestSupport;
 using Xunit;
 
 namespace ObriVex.Tests
@@ -40,37 +41,25 @@ namespace ObriVex.Tests
     {
         private static void ShowAndClose(Func<LoadingForm> create)
         {
-            Exception failure = null;
-            var thread = new Thread(() =>
+            UiThread.Run(() =>
             {
-                try
+                var form = create();
+                var bar = (ProgressBar)form.Controls["progBarStatus"];
+                bool closedByTick = false;
+                form.Shown += (s, e) =>
                 {
-                    var form = create();
-                    var bar = (ProgressBar)form.Controls["progBarStatus"];
-                    bool closedByTick = false;
-                    form.Shown += (s, e) =>
-                    {
-                        Assert.True(form.Visible);
-                        Assert.Equal(ProgressBarStyle.Marquee, bar.Style);
-                        form.SetCloseFlag();
-                    };
-                    form.FormClosed += (s, e) => closedByTick = true;
-                    var guard = new System.Windows.Forms.Timer { Interval = 10000 };
-                    guard.Tick += (s, e) => { guard.Stop(); Application.ExitThread(); };
-                    guard.Start();
-                    Assert.Equal("資料載入中 請稍候...", form.Text);
-                    Application.Run(form);
-                    Assert.True(closedByTick);
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                }
+                    Assert.True(form.Visible);
+                    Assert.Equal(ProgressBarStyle.Marquee, bar.Style);
+                    form.SetCloseFlag();
+                };
+                form.FormClosed += (s, e) => closedByTick = true;
+                var guard = new System.Windows.Forms.Timer { Interval = 10000 };
+                guard.Tick += (s, e) => { guard.Stop(); Application.ExitThread(); };
+                guard.Start();
+                Assert.Equal("資料載入中 請稍候...", form.Text);
+                Application.Run(form);
+                Assert.True(closedByTick);
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            Assert.Null(failure);
         }
 
         [Fact]

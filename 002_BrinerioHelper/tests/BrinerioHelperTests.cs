@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Going9.TestSupport;
 using Xunit;
 
 namespace BrinerioHelper.Tests
@@ -14,33 +15,21 @@ namespace BrinerioHelper.Tests
         private static string RunAndReadTip(params string[] args)
         {
             string tip = null;
-            Exception failure = null;
-            var thread = new Thread(() =>
+            UiThread.Run(() =>
             {
-                try
+                var timer = new System.Windows.Forms.Timer { Interval = 300 };
+                timer.Tick += (s, e) =>
                 {
-                    var timer = new System.Windows.Forms.Timer { Interval = 300 };
-                    timer.Tick += (s, e) =>
-                    {
-                        timer.Stop();
-                        var form = Application.OpenForms[0];
-                        Assert.IsType<ShowTipControl>(form);
-                        Assert.True(form.Visible);
-                        tip = form.Controls["lblTip"].Text;
-                        form.Close();
-                    };
-                    timer.Start();
-                    typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args });
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                }
+                    timer.Stop();
+                    var form = Application.OpenForms[0];
+                    Assert.IsType<ShowTipControl>(form);
+                    Assert.True(form.Visible);
+                    tip = form.Controls["lblTip"].Text;
+                    form.Close();
+                };
+                timer.Start();
+                typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args });
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            Assert.Null(failure);
             return tip;
         }
 

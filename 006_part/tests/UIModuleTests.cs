@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using GOForms;
 using TorriVio;
+using Going9.TestSupport;
 using Xunit;
 
 namespace OVIMEUIManagedBrinerio4.Tests
@@ -18,27 +19,18 @@ namespace OVIMEUIManagedBrinerio4.Tests
     {
         private static void OnUiThread(Action test)
         {
-            Exception failure = null;
-            var thread = new Thread(() =>
+            UiThread.Run(() =>
             {
                 try
                 {
                     Module1.RenewManagedUI();
                     test();
                 }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                }
                 finally
                 {
                     UIs.Reset();
                 }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            Assert.Null(failure);
         }
 
         [Fact]
