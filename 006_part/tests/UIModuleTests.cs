@@ -178,9 +178,12 @@ namespace OVIMEUIManagedBrinerio4.Tests
             OnUiThread(() =>
             {
                 Module1.InitManagedUI();
-#pragma warning disable CS0618
-                Assert.Equal((uint)AppDomain.GetCurrentThreadId(), UIWrapperSharedData.g_uiNativeThreadID);
-#pragma warning restore CS0618
+                Assert.False(Module1.IsOnOtherThread());
+                bool fromAnotherThread = false;
+                var other = new Thread(() => fromAnotherThread = Module1.IsOnOtherThread());
+                other.Start();
+                other.Join();
+                Assert.True(fromAnotherThread);
                 var first = UIs.Instance();
                 Module1.EnsureUIs();
                 Module1.TouchUIs();

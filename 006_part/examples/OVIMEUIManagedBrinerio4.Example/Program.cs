@@ -24,6 +24,7 @@ namespace OVIMEUIManagedBrinerio4.Example
             layer.KernelInitialized += () => Console.WriteLine("UI: kernel initialized");
 
             Module1.InitManagedUI();
+            Console.WriteLine("UI thread is the one that set up the UI: " + !Module1.IsOnOtherThread());
             Module1.InitStatusWnd(null);
             Module1.SetStatusWndLocation(40, 300);
             Module1.ShowStatusWnd();

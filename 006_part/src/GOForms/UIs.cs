@@ -1,4 +1,3 @@
-using System;
 using GOForms.GOWidgets;
 
 namespace GOForms
@@ -53,9 +52,7 @@ namespace GOForms
         /// </summary>
         internal static void InitManagedUI()
         {
-#pragma warning disable CS0618 // the operating system's thread id, as the native side knows it
-            g_uiNativeThreadID = (uint)AppDomain.GetCurrentThreadId();
-#pragma warning restore CS0618
+            g_uiNativeThreadID = Module1.GetCurrentThreadId();
             UIs.Instance();
         }
 
