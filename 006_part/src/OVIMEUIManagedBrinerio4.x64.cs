@@ -340,7 +340,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void ReplaceReturnToF9Changed(GoingUIServices* t, [MarshalAs(UnmanagedType.U1)] bool isReplaceReturnToF9) {
-		UiLayer.Instance.FireTTSOnOffChangedEvent(isReplaceReturnToF9);
+		UiLayer.Instance.FireReplaceReturnToF9ChangedEvent(isReplaceReturnToF9);
 	}
 
 	internal static unsafe void TTSOnOffChanged(GoingUIServices* t, [MarshalAs(UnmanagedType.U1)] bool isTTSOn) {

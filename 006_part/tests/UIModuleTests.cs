@@ -43,6 +43,7 @@ namespace OVIMEUIManagedBrinerio4.Tests
             Action<int> module = v => seen.Add("module " + v);
             Action<G9OutputFilterId> filter = v => seen.Add("filter " + (int)v);
             Action<bool> tts = v => seen.Add("tts " + v);
+            Action<bool> f9 = v => seen.Add("f9 " + v);
             Action context = () => seen.Add("context");
             Action kernel = () => seen.Add("kernel");
             layer.ZhEnStateChanged += zhEn;
@@ -50,6 +51,7 @@ namespace OVIMEUIManagedBrinerio4.Tests
             layer.ActiveModuleChanged += module;
             layer.OutputFilterChanged += filter;
             layer.TTSOnOffChanged += tts;
+            layer.ReplaceReturnToF9Changed += f9;
             layer.ContextActivated += context;
             layer.KernelInitialized += kernel;
             try
@@ -70,11 +72,12 @@ namespace OVIMEUIManagedBrinerio4.Tests
                 layer.ActiveModuleChanged -= module;
                 layer.OutputFilterChanged -= filter;
                 layer.TTSOnOffChanged -= tts;
+                layer.ReplaceReturnToF9Changed -= f9;
                 layer.ContextActivated -= context;
                 layer.KernelInitialized -= kernel;
             }
             // The UI hears "English mode" where the engine says "not Chinese".
-            Assert.Equal(new[] { "zhen False", "full True", "module 3", "filter 2", "tts True", "tts False", "context", "kernel" }, seen);
+            Assert.Equal(new[] { "zhen False", "full True", "module 3", "filter 2", "tts True", "f9 False", "context", "kernel" }, seen);
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace OVIMEUIManagedBrinerio4.Example
             layer.ActiveModuleChanged += v => Console.WriteLine("UI: active module " + v);
             layer.OutputFilterChanged += v => Console.WriteLine("UI: output filter " + (int)v);
             layer.TTSOnOffChanged += v => Console.WriteLine("UI: speech " + v);
+            layer.ReplaceReturnToF9Changed += v => Console.WriteLine("UI: Return replaced with F9 " + v);
             layer.ContextActivated += () => Console.WriteLine("UI: context activated");
             layer.KernelInitialized += () => Console.WriteLine("UI: kernel initialized");
 
@@ -41,6 +42,7 @@ namespace OVIMEUIManagedBrinerio4.Example
             Module1.ActiveModuleChanged(null, 2);
             Module1.OutputFilterChanged(null, (G9OutputFilterId)1);
             Module1.TTSOnOffChanged(null, false);
+            Module1.ReplaceReturnToF9Changed(null, true);
             Module1.ContextActivated(null);
             Module1.KernelInitialized(null);
             fixed (char* user = "user", date = "2026-12-13", serial = "SN-1", disk = "", expire = "1911-01-01", modified = "False")

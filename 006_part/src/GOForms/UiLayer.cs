@@ -15,6 +15,7 @@ namespace GOForms
         internal event Action<int> ActiveModuleChanged;
         internal event Action<G9OutputFilterId> OutputFilterChanged;
         internal event Action<bool> TTSOnOffChanged;
+        internal event Action<bool> ReplaceReturnToF9Changed;
         internal event Action ContextActivated;
         internal event Action KernelInitialized;
 
@@ -51,6 +52,8 @@ namespace GOForms
         internal void FireOutputFilterChangedEvent(G9OutputFilterId activeOutputFilterId) => OutputFilterChanged?.Invoke(activeOutputFilterId);
 
         internal void FireTTSOnOffChangedEvent(bool isTTSOn) => TTSOnOffChanged?.Invoke(isTTSOn);
+
+        internal void FireReplaceReturnToF9ChangedEvent(bool isReplaceReturnToF9) => ReplaceReturnToF9Changed?.Invoke(isReplaceReturnToF9);
 
         internal void FireContextActivatedEvent() => ContextActivated?.Invoke();
 
