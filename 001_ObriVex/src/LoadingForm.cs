@@ -16,7 +16,6 @@ namespace ObriVex
 
         public LoadingForm(bool force) : this()
         {
-            InitializeComponent();
         }
 
         public void SetCloseFlag()

@@ -173,6 +173,7 @@ namespace ObriVex
             bool isTarget;
             string fileName;
             foreach (Process proc in System.Diagnostics.Process.GetProcesses())
+            using (proc)
             {
                 isTarget = false;
                 fileName = "";
