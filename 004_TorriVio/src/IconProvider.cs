@@ -154,8 +154,10 @@ namespace TorriVio
             {
                 try
                 {
+                    // Undefined is one of the names but no valid entry, so the last entry is
+                    // the name count minus two.
                     if (!int.TryParse(index, out setItemIndex) ||
-                       setItemIndex > Enum.GetNames(typeof(StatusItem)).Length - 1 ||
+                       setItemIndex > Enum.GetNames(typeof(StatusItem)).Length - 2 ||
                        setItemIndex < 0)
                     {
                         // One bad entry discards the whole configured order, not just that entry.
@@ -245,10 +247,10 @@ namespace TorriVio
             {
                 var skin = stringSkinStyle;
                 // Strip of 27-pixel slots. Slot x is at x*27+1, so 324 pixels hold 12 slots.
-                var iconBmp = new Bitmap(324, 27);
+                using var iconBmp = new Bitmap(324, 27);
                 Rectangle rectSrc = new Rectangle(0, 0, 27, 27);
                 Rectangle rectDst = new Rectangle(0, 0, 27, 27);
-                Graphics g = Graphics.FromImage(iconBmp);
+                using Graphics g = Graphics.FromImage(iconBmp);
                 Image iconImg = null;
                 rectDst = new Rectangle(1, 0, 27, 27);
 
@@ -291,6 +293,8 @@ namespace TorriVio
                     if (iconImg != null)
                     {
                         g.DrawImage(iconImg, rectDst, rectSrc, GraphicsUnit.Pixel);
+                        iconImg.Dispose();
+                        iconImg = null;
                     }
                 }
 
@@ -303,6 +307,7 @@ namespace TorriVio
                 iconImg = GetImageFromFile(
                     Path.Combine(installFolder, "Skin\\" + skin + @"\" + GetStatusBarIconFileName(StatusItem.Preference)));
                 g.DrawImage(iconImg, rectDst, rectSrc, GraphicsUnit.Pixel);
+                iconImg.Dispose();
 
                 if (needShowEndButton)
                 {
@@ -314,11 +319,12 @@ namespace TorriVio
                     iconImg = GetImageFromFile(
                         Path.Combine(installFolder, "Skin\\" + skin + @"\" + GetStatusBarIconFileName(StatusItem.EndButton)));
                     g.DrawImage(iconImg, rectDst, rectSrc, GraphicsUnit.Pixel);
+                    iconImg.Dispose();
                 }
 
-                g = Graphics.FromImage(img);
                 // The offset of 3,3 leaves a margin around the strip inside the 378x40 image.
-                g.DrawImage(iconBmp, 3, 3);
+                using (Graphics imgGraphics = Graphics.FromImage(img))
+                    imgGraphics.DrawImage(iconBmp, 3, 3);
             }
             catch (Exception)
             {
