@@ -263,12 +263,12 @@ namespace Going9Cleanup
                     foreach (string reglocation in regKey.GetSubKeyNames())
                     {
                         // Only layout IDs starting with "E" are checked; a subkey with no "Ime
-                        // File" value throws, and the catch keeps the layouts found so far.
+                        // File" value does not match.
                         if (reglocation.StartsWith("E", StringComparison.OrdinalIgnoreCase))
                         {
                             using (RegistryKey getKBlayout = regKey.OpenSubKey(reglocation))
                             {
-                                if (getKBlayout.GetValue("Ime File").ToString().ToUpperInvariant().Equals(strImeName.ToUpper()))
+                                if (getKBlayout.GetValue("Ime File", "").ToString().ToUpperInvariant().Equals(strImeName.ToUpper()))
                                 {
                                     IMEInfo info = new IMEInfo();
 
