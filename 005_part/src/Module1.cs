@@ -1828,8 +1828,8 @@ internal partial class Module1
 						catch (OutOfMemoryException)
 						{
 							// If the doubling allocation fails, a much smaller reallocation of four
-							// more slots is tried. If this one throws as well, the outer catch swallows it and
-							// the function reports -1 because registered stays null.
+							// more slots is tried. If this one throws as well, the outer catch
+							// swallows it and the function reports -1 because registered stays null.
 							IntPtr newBlock = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4 + 16)));
 							end = (delegate*<void>*)((nint)newBlock - (nint)begin + (nint)end);
 							begin = (delegate*<void>*)newBlock.ToPointer();
