@@ -53,7 +53,7 @@ namespace ObriVex
             Name = "LoadingForm";
             StartPosition = FormStartPosition.CenterScreen;
             TopMost = true;
-            Load += SecurityDataVerifier_Load;
+            Load += LoadingForm_Load;
             ResumeLayout(false);
         }
     }

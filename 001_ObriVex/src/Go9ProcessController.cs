@@ -172,7 +172,7 @@ namespace ObriVex
 
             bool isTarget;
             string fileName;
-            foreach (Process proc in System.Diagnostics.Process.GetProcesses())
+            foreach (Process proc in Process.GetProcesses())
             using (proc)
             {
                 isTarget = false;
@@ -202,9 +202,9 @@ namespace ObriVex
                     {
                         // With checkLoadModule, any host process that has the named module loaded
                         // counts as a match.
-                        foreach (ProcessModule iterMoudle in proc.Modules)
+                        foreach (ProcessModule iterModule in proc.Modules)
                         {
-                            if (iterMoudle.ModuleName.ToLower() == name.ToLower())
+                            if (iterModule.ModuleName.ToLower() == name.ToLower())
                             {
                                 isTarget = true;
                                 break;
