@@ -367,18 +367,18 @@ namespace TorriVio
             {
                 // Resource name is the icon name plus "_U", for example "NewCH_U". If there is no
                 // such resource, NotFoundImg is used.
-                var obj = TorriVio.Properties.Resources.ResourceManager.GetObject(sbIconInfo.ToString() + SKIN_EXT_NAME,
-                    TorriVio.Properties.Resources.Culture);
+                var obj = Resources.ResourceManager.GetObject(sbIconInfo.ToString() + SKIN_EXT_NAME,
+                    Resources.Culture);
                 if (obj == null)
                 {
-                    obj = TorriVio.Properties.Resources.NotFoundImg;
+                    obj = Resources.NotFoundImg;
                 }
 
                 return (Bitmap)obj;
             }
             catch (Exception)
             {
-                return TorriVio.Properties.Resources.NotFoundImg;
+                return Resources.NotFoundImg;
             }
         }
 
