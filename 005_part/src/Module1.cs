@@ -7,6 +7,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Text;
+using System.Threading;
 using Microsoft.Win32;
 using CrtSupport;
 
@@ -934,9 +935,9 @@ internal partial class Module1
 		DestroyWideString((std.WideString*)((nint)message + 8));
 		if ((flags & 1u) != 0u)
 		{
-			delete((void*)message);
+			delete(message);
 		}
-		return (void*)message;
+		return message;
 	}
 
 	internal static unsafe void LeaveGuard(ThisFunctionIsACriticalSection* guard)
@@ -1413,8 +1414,7 @@ internal partial class Module1
 	{
 		// This copies the native GUID layout field by field: a 4-byte value, two 2-byte values,
 		// and then eight single bytes at offsets 8 to 15.
-		Guid guid2 = new Guid(*(uint*)guid, *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
-		return guid2;
+		return new Guid(*(uint*)guid, *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
 	}
 
 	[SecuritySafeCritical]
@@ -1524,9 +1524,9 @@ internal partial class Module1
 		// This runs at most once per domain. The exchange lets only the first unload caller
 		// through, and only after initialisation was entered. The domain that brings the count to
 		// zero also does process cleanup.
-		if (s_initializationEntered != 0 && System.Threading.Interlocked.Exchange(ref s_unloadEntered, 1) == 0)
+		if (s_initializationEntered != 0 && Interlocked.Exchange(ref s_unloadEntered, 1) == 0)
 		{
-			bool lastDomain = System.Threading.Interlocked.Decrement(ref s_domainCount) == 0;
+			bool lastDomain = Interlocked.Decrement(ref s_domainCount) == 0;
 			RunAppExitCallback();
 			if (lastDomain)
 			{
@@ -1544,7 +1544,7 @@ internal partial class Module1
 		{
 			// The decrement pairs with the increment in InitializeModule. Only the domain reaching
 			// zero finishes process-level cleanup.
-			bool lastDomain = System.Threading.Interlocked.Decrement(ref s_domainCount) == 0;
+			bool lastDomain = Interlocked.Decrement(ref s_domainCount) == 0;
 			RunAppExitCallback();
 			if (lastDomain)
 			{
@@ -1584,7 +1584,7 @@ internal partial class Module1
 		bool flag = false;
 		// The increment sits in a finally block so it cannot be interrupted between the count
 		// change and setting the flag. That keeps the cleanup below balanced with the increment.
-		System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
 			// The handle text becomes the load-failure message. Later steps overwrite it with a
@@ -1596,7 +1596,7 @@ internal partial class Module1
 			}
 			finally
 			{
-				System.Threading.Interlocked.Increment(ref s_domainCount);
+				Interlocked.Increment(ref s_domainCount);
 				flag = true;
 			}
 			InitializeModuleCore(support);
@@ -1617,7 +1617,7 @@ internal partial class Module1
 			{
 				CleanupModule(support, null);
 			}
-			ThrowModuleLoadException(GetHandleTarget((HandleHolder*)support), (Exception)null);
+			ThrowModuleLoadException(GetHandleTarget((HandleHolder*)support), null);
 		}
 	}
 
@@ -1625,11 +1625,9 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe HandleHolder* AllocateHandle(HandleHolder* holder)
 	{
-		IntPtr d;
 		// The handle starts with a null target and is stored as a 32-bit value at the holder's
 		// first field. FreeHandle must be called to release it.
-		d = (IntPtr)GCHandle.Alloc(null);
-		*(int*)holder = (int)d;
+		*(int*)holder = (int)(IntPtr)GCHandle.Alloc(null);
 		return holder;
 	}
 
@@ -1637,9 +1635,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeHandle(HandleHolder* holder)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)holder);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)holder);
+		handle.Free();
 		*(int*)holder = 0;
 	}
 
@@ -1647,18 +1644,16 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe HandleHolder* SetHandleTarget(HandleHolder* holder, string value)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)holder);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = value;
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)holder);
+		handle.Target = value;
 		return holder;
 	}
 
 	[SecuritySafeCritical]
 	internal static unsafe string GetHandleTarget(HandleHolder* holder)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)holder);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		return (string)gCHandle.Target;
+		GCHandle handle = (GCHandle)new IntPtr(*(int*)holder);
+		return (string)handle.Target;
 	}
 
 	[DebuggerStepThrough]
@@ -1669,8 +1664,7 @@ internal partial class Module1
 		// uninitialised.
 		if (s_lockHandle != null)
 		{
-			IntPtr intPtr = new IntPtr(s_lockHandle);
-			return (ValueType)GCHandle.FromIntPtr(intPtr);
+			return GCHandle.FromIntPtr(new IntPtr(s_lockHandle));
 		}
 		return null;
 	}
@@ -1702,7 +1696,7 @@ internal partial class Module1
 			InitializeLockObject(new object());
 			s_lockCount = 0;
 		}
-		s_lockCount = s_lockCount + 1;
+		s_lockCount++;
 	}
 
 	[DebuggerStepThrough]
@@ -1711,7 +1705,7 @@ internal partial class Module1
 	{
 		// The lock object is destroyed when the last reference is released. Calls must pair with
 		// AddLockReference, or the object goes away while it is still needed.
-		s_lockCount = s_lockCount - 1;
+		s_lockCount--;
 		if (s_lockCount == 0)
 		{
 			DestroyLockObject();
@@ -1722,14 +1716,14 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static void EnterLock()
 	{
-		System.Threading.Monitor.Enter(GetLockObject());
+		Monitor.Enter(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void ExitLock()
 	{
-		System.Threading.Monitor.Exit(GetLockObject());
+		Monitor.Exit(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
@@ -1781,7 +1775,6 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
 	{
-		bool flag = true;
 		delegate*<void> registered = null;
 		// A null callback is rejected up front and never stored in the list.
 		if (func == null)
@@ -1790,7 +1783,7 @@ internal partial class Module1
 		}
 		// Registration only happens while the lock exists. Without an initialised lock, nothing is
 		// added and -1 is returned.
-		if (TryEnterLock() == flag)
+		if (TryEnterLock())
 		{
 			try
 			{
@@ -1864,9 +1857,8 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe int _initatexit_m()
 	{
-		bool flag = true;
 		int result = 0;
-		if (InitializeLock() == flag)
+		if (InitializeLock())
 		{
 			// The initial block is 128 bytes, which holds 32 four-byte entries. The size below is
 			// stored in entries, not bytes, and _atexit_helper relies on that unit.
@@ -1884,8 +1876,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe int _initatexit_app_domain()
 	{
-		bool flag = true;
-		if (InitializeLock() == flag)
+		if (InitializeLock())
 		{
 			// This mirrors _initatexit_m for the per-domain list, with the same 32-entry starting
 			// size. Unlike that method, it returns 1 even when the lock could not be initialised.
@@ -1907,14 +1898,11 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static unsafe delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
 	{
-		ModuleHandle moduleHandle;
-		RuntimeMethodHandle runtimeMethodHandle;
-		moduleHandle = GetThisModuleHandle();
+		ModuleHandle moduleHandle = GetThisModuleHandle();
 		// The function pointer value is treated as a metadata method token and resolved within
 		// this module.
-		runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
-		IntPtr functionPointer;
-		functionPointer = runtimeMethodHandle.GetFunctionPointer();
+		RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
+		IntPtr functionPointer = runtimeMethodHandle.GetFunctionPointer();
 		return (delegate*<void*>)functionPointer.ToPointer();
 	}
 }
