@@ -14,13 +14,13 @@ namespace std
     [NativeCppClass] internal struct _Ignore { }
     [NativeCppClass] internal struct _Container_base0 { }
     [NativeCppClass] internal struct exception { }
-    [NativeCppClass] internal struct ao { }
-    [NativeCppClass] internal struct aq { }
-    [NativeCppClass] internal struct au { }
+    [NativeCppClass] internal struct IteratorContainer { }
+    [NativeCppClass] internal struct Iterator { }
+    [NativeCppClass] internal struct IteratorBase { }
     [NativeCppClass] internal struct av { }
-    [NativeCppClass] internal struct aw { }
-    [NativeCppClass] internal struct ax { }
-    [NativeCppClass] internal struct p { }
+    [NativeCppClass] internal struct Node { }
+    [NativeCppClass] internal struct NodeValue { }
+    [NativeCppClass] internal struct Container { }
 }
 
 [NativeCppClass] internal struct TiXmlNode
@@ -63,19 +63,19 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static GoingUIServices* lk();
+	internal extern unsafe static GoingUIServices* GetGoingUIServices();
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static void mt(std.p* p0);
+	internal extern unsafe static void DestroyContainer(std.Container* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static void mw(std.ao* p0);
+	internal extern unsafe static void DestroyIteratorContainer(std.IteratorContainer* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern static void mj();
+	internal extern static void ExitHandler();
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]

@@ -146,28 +146,28 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static void DestroyIteratorBase(std.au* p0);
+	internal extern unsafe static void DestroyIteratorBase(std.IteratorBase* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.av* ResolveIterator(std.au* p0, std.av* p1);
+	internal extern unsafe static std.av* ResolveIterator(std.IteratorBase* p0, std.av* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.av* ResolveIteratorEnd(std.au* p0, std.av* p1);
+	internal extern unsafe static std.av* ResolveIteratorEnd(std.IteratorBase* p0, std.av* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.ax* GetNodeValue(std.aw* p0);
+	internal extern unsafe static std.NodeValue* GetNodeValue(std.Node* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.aw* NextNode(std.aw* p0);
+	internal extern unsafe static std.Node* NextNode(std.Node* p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal extern unsafe static bool NodesEqual(std.aw* p0, std.aw* p1);
+	internal extern unsafe static bool NodesEqual(std.Node* p0, std.Node* p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -215,7 +215,7 @@ internal partial class Module1 {
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal extern unsafe static std.aq* AppendString(std.aq* p0, std.AnsiString* p1);
+	internal extern unsafe static std.Iterator* AppendString(std.Iterator* p0, std.AnsiString* p1);
 
 	[DllImport("KERNEL32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -258,92 +258,89 @@ internal partial class Module1 {
 	internal static unsafe void delete(void* A_0, void* A_1) {
 	}
 
-	internal static unsafe void DestroyString(std.AnsiString* t) {
-		TidyAnsiString(t, true, 0uL);
+	internal static unsafe void DestroyString(std.AnsiString* target) {
+		TidyAnsiString(target, true, 0uL);
 	}
 
-	internal static unsafe void DestroyWideString(std.WideString* t) {
-		TidyWideString(t, true, 0uL);
+	internal static unsafe void DestroyWideString(std.WideString* target) {
+		TidyWideString(target, true, 0uL);
 	}
 
 	/// <summary>
-	/// Returns t unchanged; the second argument is ignored.
+	/// Returns the first argument unchanged; the second argument is ignored.
 	/// </summary>
-	internal static unsafe CompositionWindow* AsCompositionWindow(CompositionWindow* t, CompositionWindow* A_0) {
-		return t;
+	internal static unsafe CompositionWindow* AsCompositionWindow(CompositionWindow* window, CompositionWindow* other) {
+		return window;
 	}
 
-	internal static unsafe NotificationWindow* AsNotificationWindow(NotificationWindow* t, NotificationWindow* A_0) {
-		return t;
+	internal static unsafe NotificationWindow* AsNotificationWindow(NotificationWindow* window, NotificationWindow* other) {
+		return window;
 	}
 
-	internal static unsafe StatusWindow* AsStatusWindow(StatusWindow* t, StatusWindow* A_0) {
-		return t;
+	internal static unsafe StatusWindow* AsStatusWindow(StatusWindow* window, StatusWindow* other) {
+		return window;
 	}
 
-	internal static unsafe CandidateWindow* AsCandidateWindow(CandidateWindow* t, CandidateWindow* A_0) {
-		return t;
+	internal static unsafe CandidateWindow* AsCandidateWindow(CandidateWindow* window, CandidateWindow* other) {
+		return window;
 	}
 
-	internal static unsafe IGoingUIServices* AsUIServices(IGoingUIServices* t, IGoingUIServices* A_0) {
-		return t;
+	internal static unsafe IGoingUIServices* AsUIServices(IGoingUIServices* services, IGoingUIServices* other) {
+		return services;
 	}
 
 	/// <summary>
 	/// The UI event receives the negation, so it sees true when the engine reports non-Chinese
 	/// mode.
 	/// </summary>
-	internal static unsafe void ZhEnStateChanged(GoingUIServices* t, [MarshalAs(UnmanagedType.U1)] bool isChinese) {
-		bool flag = !isChinese;
-		UiLayer.Instance.FireZhEnStateChangedEvent(flag);
+	internal static unsafe void ZhEnStateChanged(GoingUIServices* services, [MarshalAs(UnmanagedType.U1)] bool isChinese) {
+		UiLayer.Instance.FireZhEnStateChangedEvent(!isChinese);
 	}
 
-	internal static unsafe void HalfOrFullwidthStateChanged(GoingUIServices* t, [MarshalAs(UnmanagedType.U1)] bool isFullwidthMode) {
+	internal static unsafe void HalfOrFullwidthStateChanged(GoingUIServices* services, [MarshalAs(UnmanagedType.U1)] bool isFullwidthMode) {
 		UiLayer.Instance.FireHalfOrFullwidthStateChangedEvent(isFullwidthMode);
 	}
 
-	internal static unsafe void ActiveModuleChanged(GoingUIServices* t, int activeModuleId) {
+	internal static unsafe void ActiveModuleChanged(GoingUIServices* services, int activeModuleId) {
 		UiLayer.Instance.FireActiveModuleChangedEvent(activeModuleId);
 	}
 
-	internal static unsafe void SetConfigs(GoingUIServices* t, std.WideString* configs) {
+	internal static unsafe void SetConfigs(GoingUIServices* services, std.WideString* configs) {
 		GoingUIServices.GoingKernelRootStorage.SetConfigs(configs);
 	}
 
 	/// <summary>
 	/// Only the raw handle value is wrapped; no ownership of the window passes to the UI layer.
 	/// </summary>
-	internal static unsafe void SetImeWnd(GoingUIServices* t, HWND__* imeWnd) {
-		IntPtr intPtr = new IntPtr(imeWnd);
-		UiLayer.Instance.ImeWnd = intPtr;
+	internal static unsafe void SetImeWnd(GoingUIServices* services, HWND__* imeWnd) {
+		UiLayer.Instance.ImeWnd = new IntPtr(imeWnd);
 	}
 
-	internal static unsafe void KernelInitialized(GoingUIServices* t) {
+	internal static unsafe void KernelInitialized(GoingUIServices* services) {
 		UiLayer.Instance.FireKernelInitializedEvent();
 	}
 
-	internal static unsafe int SelectedIndexOf1DCandidate(GoingUIServices* t) {
+	internal static unsafe int SelectedIndexOf1DCandidate(GoingUIServices* services) {
 		return UiLayer.Instance.SelectedIndexOf1DCandidate;
 	}
 
-	internal static unsafe void OutputFilterChanged(GoingUIServices* t, G9OutputFilterId activeOutputFilterId) {
+	internal static unsafe void OutputFilterChanged(GoingUIServices* services, G9OutputFilterId activeOutputFilterId) {
 		UiLayer.Instance.FireOutputFilterChangedEvent(activeOutputFilterId);
 	}
 
-	internal static unsafe void ContextActivated(GoingUIServices* t) {
+	internal static unsafe void ContextActivated(GoingUIServices* services) {
 		UiLayer.Instance.FireContextActivatedEvent();
 	}
 
-	internal static unsafe G9OutputFilterId ActiveOutputFilterId(GoingUIServices* t) {
-		int selectedIndexOf1DCandidate = UiLayer.Instance.SelectedIndexOf1DCandidate;
-		return (G9OutputFilterId)selectedIndexOf1DCandidate;
+	internal static unsafe G9OutputFilterId ActiveOutputFilterId(GoingUIServices* services) {
+		return (G9OutputFilterId)UiLayer.Instance.SelectedIndexOf1DCandidate;
 	}
 
-	internal static unsafe void ReplaceReturnToF9Changed(GoingUIServices* t, [MarshalAs(UnmanagedType.U1)] bool isReplaceReturnToF9) {
+	internal static unsafe void ReplaceReturnToF9Changed(GoingUIServices* services, [MarshalAs(UnmanagedType.U1)] bool isReplaceReturnToF9) {
 		UiLayer.Instance.FireReplaceReturnToF9ChangedEvent(isReplaceReturnToF9);
 	}
 
-	internal static unsafe void TTSOnOffChanged(GoingUIServices* t, [MarshalAs(UnmanagedType.U1)] bool isTTSOn) {
+	internal static unsafe void TTSOnOffChanged(GoingUIServices* services, [MarshalAs(UnmanagedType.U1)] bool isTTSOn) {
 		UiLayer.Instance.FireTTSOnOffChangedEvent(isTTSOn);
 	}
 
@@ -351,7 +348,7 @@ internal partial class Module1 {
 	/// Each pointer must be a null-terminated UTF-16 string. All six are copied into managed
 	/// strings before the UI layer sees them, so the native buffers are not used afterwards.
 	/// </summary>
-	internal static unsafe void SetRegistration(GoingUIServices* t, char* userName, char* buildDate, char* productSN, char* diskSerialNumber, char* expiredDate, char* isModifyDate) {
+	internal static unsafe void SetRegistration(GoingUIServices* services, char* userName, char* buildDate, char* productSN, char* diskSerialNumber, char* expiredDate, char* isModifyDate) {
 		string userName2 = new string(userName);
 		string buildDate2 = new string(buildDate);
 		string productSN2 = new string(productSN);
@@ -361,34 +358,34 @@ internal partial class Module1 {
 		UiLayer.Instance.SetRegistration(userName2, buildDate2, productSN2, diskSerialNumber2, expiredDate2, isModifyDate2);
 	}
 
-	internal static unsafe void ActivateUIManager(GoingUIServices* t) {
+	internal static unsafe void ActivateUIManager(GoingUIServices* services) {
 		UiLayer.Instance.UIManager.Activate();
 	}
 
-	internal static unsafe void DestroyIterator(std.aq* t) {
-		DestroyIteratorBase((std.au*)t);
+	internal static unsafe void DestroyIterator(std.Iterator* iterator) {
+		DestroyIteratorBase((std.IteratorBase*)iterator);
 	}
 
 	/// <summary>
-	/// Registers mj through _atexit_m.
+	/// Registers ExitHandler through _atexit_m.
 	/// </summary>
 	internal static unsafe void RegisterExitHandler() {
-		_atexit_m(&mj);
+		_atexit_m(&ExitHandler);
 	}
 
 	internal static unsafe IGoingUIServices* goingUIServices() {
-		return (IGoingUIServices*)lk();
+		return (IGoingUIServices*)GetGoingUIServices();
 	}
 
-	internal static unsafe void ReleaseContainer(std.p* t) {
-		mt(t);
+	internal static unsafe void ReleaseContainer(std.Container* container) {
+		DestroyContainer(container);
 	}
 
-	internal static unsafe void ReleaseIteratorContainer(std.ao* t) {
-		mw(t);
+	internal static unsafe void ReleaseIteratorContainer(std.IteratorContainer* container) {
+		DestroyIteratorContainer(container);
 	}
 
-	internal static unsafe std.ax* AddressOfValue(std.ax* _Val) {
+	internal static unsafe std.NodeValue* AddressOfValue(std.NodeValue* _Val) {
 		return _Val;
 	}
 
@@ -399,7 +396,7 @@ internal partial class Module1 {
 	}
 
 	internal static void ShowCompWnd() {
-		((GOWForm)UIs.Instance().CompWnd()).Show();
+		UIs.Instance().CompWnd().Show();
 	}
 
 	internal static void SetCompWndLocation(int x, int y) {
@@ -410,17 +407,16 @@ internal partial class Module1 {
 	/// fontName must be null-terminated UTF-16; it is copied before SetFont.
 	/// </summary>
 	internal static unsafe void SetCompWndFont(int fontHeight, char* fontName) {
-		string fontName2 = new string(fontName);
-		UIs.Instance().CompWnd().SetFont(fontHeight, fontName2);
+		UIs.Instance().CompWnd().SetFont(fontHeight, new string(fontName));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsCompWndVisible() {
-		return ((GOWForm)UIs.Instance().CompWnd()).Visible;
+		return UIs.Instance().CompWnd().Visible;
 	}
 
 	internal static void HideCompWnd() {
-		((GOWForm)UIs.Instance().CompWnd()).Hide();
+		UIs.Instance().CompWnd().Hide();
 	}
 
 	internal static void ClearComp() {
@@ -431,7 +427,7 @@ internal partial class Module1 {
 	/// Height in pixels of the composition form as laid out now.
 	/// </summary>
 	internal static int CompWndHeight() {
-		return ((System.Windows.Forms.Control)UIs.Instance().CompWnd()).Height;
+		return UIs.Instance().CompWnd().Height;
 	}
 
 	internal static int CompWndCaretPosX() {
@@ -444,7 +440,7 @@ internal partial class Module1 {
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool CompWndVisible() {
-		return ((GOWForm)UIs.Instance().CompWnd()).Visible;
+		return UIs.Instance().CompWnd().Visible;
 	}
 
 	internal static void InitManagedUI() {
@@ -471,26 +467,25 @@ internal partial class Module1 {
 	/// The notification text must be null-terminated UTF-16; it is copied before reaching the
 	/// window.
 	/// </summary>
-	internal static unsafe void SetNotifyStr(char* A_0) {
-		string notifyStr = new string(A_0);
-		UIs.Instance().NotifyWnd().SetNotifyStr(notifyStr);
+	internal static unsafe void SetNotifyStr(char* notifyStr) {
+		UIs.Instance().NotifyWnd().SetNotifyStr(new string(notifyStr));
 	}
 
-	internal static void SetStatusWndLocation(int A_0, int A_1) {
-		UIs.Instance().StatusWnd().RequestSetLocation(A_0, A_1);
+	internal static void SetStatusWndLocation(int x, int y) {
+		UIs.Instance().StatusWnd().RequestSetLocation(x, y);
 	}
 
 	/// <summary>
 	/// Show is called only while the window is hidden, so repeated calls do nothing.
 	/// </summary>
 	internal static void ShowStatusWnd() {
-		if (!((GOWForm)UIs.Instance().StatusWnd()).Visible) {
-			((GOWForm)UIs.Instance().StatusWnd()).Show();
+		if (!UIs.Instance().StatusWnd().Visible) {
+			UIs.Instance().StatusWnd().Show();
 		}
 	}
 
 	internal static void HideStatusWnd() {
-		((GOWForm)UIs.Instance().StatusWnd()).Hide();
+		UIs.Instance().StatusWnd().Hide();
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -506,10 +501,9 @@ internal partial class Module1 {
 	/// The status window is initialized before the wrapper around the native server services
 	/// pointer is attached to it.
 	/// </summary>
-	internal static unsafe void InitStatusWnd(IGoingServerServices* A_0) {
+	internal static unsafe void InitStatusWnd(IGoingServerServices* services) {
 		UIs.Instance().StatusWnd().Initialize();
-		GOImeClientClrWrapper goImeClientClrWrapper = new GOImeClientClrWrapperImpl(A_0);
-		UIs.Instance().StatusWnd().SetGOImeClientClrWrapper(goImeClientClrWrapper);
+		UIs.Instance().StatusWnd().SetGOImeClientClrWrapper(new GOImeClientClrWrapperImpl(services));
 	}
 
 	/// <summary>
@@ -518,7 +512,7 @@ internal partial class Module1 {
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool DllMainReasonAllowsInit() {
-		uint dllMainReason = Module1.__native_dllmain_reason;
+		uint dllMainReason = __native_dllmain_reason;
 		if (dllMainReason == uint.MaxValue) {
 			return true;
 		}
@@ -553,40 +547,40 @@ internal partial class Module1 {
 	[return: MarshalAs(UnmanagedType.U1)]
 	[SecuritySafeCritical]
 	internal static bool NeedsInitialization() {
-		return (UsesAppDomainInit() && !Module1.s_appDomainInitialized) || (UsesProcessInit() && !Module1.s_processInitialized && (int)Module1.__native_startup_state == 0);
+		return (UsesAppDomainInit() && !s_appDomainInitialized) || (UsesProcessInit() && !s_processInitialized && __native_startup_state == __enative_startup_state.Uninitialized);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool InitializationFlag() {
-		return Module1.s_isInitialized;
+		return s_isInitialized;
 	}
 
 	internal static void ResetInitialized() {
-		Module1.initialized = 0;
+		initialized = 0;
 	}
 
 	internal static void ResetUninitialized() {
-		Module1.uninitialized = 0;
+		uninitialized = 0;
 	}
 
 	internal static void ResetIsDefaultDomain() {
-		Module1.isDefaultDomain = false;
+		isDefaultDomain = false;
 	}
 
 	internal static void ResetVtableState() {
-		Module1.vtableState = Progress.State.NotStarted;
+		vtableState = Progress.State.NotStarted;
 	}
 
 	internal static void ResetPerProcessState() {
-		Module1.perProcessState = Progress.State.NotStarted;
+		perProcessState = Progress.State.NotStarted;
 	}
 
 	internal static void ResetPerAppDomainState() {
-		Module1.perAppDomainState = Progress.State.NotStarted;
+		perAppDomainState = Progress.State.NotStarted;
 	}
 
 	internal static void ResetNativeState() {
-		Module1.nativeState = Progress.State.NotStarted;
+		nativeState = Progress.State.NotStarted;
 	}
 
 	/// <summary>
@@ -594,17 +588,17 @@ internal partial class Module1 {
 	/// reported as a default-domain failure.
 	/// </summary>
 	[SecurityCritical]
-	internal static unsafe void InitializeDefaultDomain(LanguageSupport* t) {
-		SetHandleTarget((HandleHolder*)t, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+	internal static unsafe void InitializeDefaultDomain(LanguageSupport* support) {
+		SetHandleTarget((HandleHolder*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		RunDefaultDomainInit();
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void RegisterUnloadEvents(LanguageSupport* t) {
+	internal static unsafe void RegisterUnloadEvents(LanguageSupport* support) {
 		// DomainUnload is registered only after the message is set, so a failure during
 		// registration reports this text.
-		SetHandleTarget((HandleHolder*)t, "The C++ module failed to load during registration for the unload events.\n");
+		SetHandleTarget((HandleHolder*)support, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(DomainUnload);
 	}
 
@@ -621,13 +615,13 @@ internal partial class Module1 {
 	[SecurityCritical]
 	internal static unsafe int ExitCallback(void* cookie) {
 		_exit_callback();
-		Module1.s_appDomainInitialized = false;
-		if (Module1.s_nativeInitialized) {
+		s_appDomainInitialized = false;
+		if (s_nativeInitialized) {
 			_cexit();
-			Module1.__native_startup_state = __enative_startup_state.Uninitialized;
-			Module1.s_nativeInitialized = false;
+			__native_startup_state = __enative_startup_state.Uninitialized;
+			s_nativeInitialized = false;
 		}
-		Module1.s_processInitialized = false;
+		s_processInitialized = false;
 		return 0;
 	}
 
@@ -635,10 +629,10 @@ internal partial class Module1 {
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[PrePrepareMethod]
 	internal static void DomainUnload(object source, EventArgs arguments) {
-		if (Module1.initialized != 0 && Interlocked.Exchange(ref Module1.uninitialized, 1) == 0) {
-			bool flag = Interlocked.Decrement(ref s_domainCount) == 0;
+		if (initialized != 0 && Interlocked.Exchange(ref uninitialized, 1) == 0) {
+			bool lastDomain = Interlocked.Decrement(ref s_domainCount) == 0;
 			AppExitCallback();
-			if (flag) {
+			if (lastDomain) {
 				FinishProcessCleanup();
 			}
 		}
@@ -647,11 +641,11 @@ internal partial class Module1 {
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal static unsafe void Cleanup(LanguageSupport* t, Exception innerException) {
+	internal static unsafe void Cleanup(LanguageSupport* support, Exception innerException) {
 		try {
-			bool flag = Interlocked.Decrement(ref s_domainCount) == 0;
+			bool lastDomain = Interlocked.Decrement(ref s_domainCount) == 0;
 			AppExitCallback();
-			if (flag) {
+			if (lastDomain) {
 				FinishProcessCleanup();
 			}
 		}
@@ -667,14 +661,14 @@ internal partial class Module1 {
 	/// Allocates the message handle; DestructLanguageSupport must free it.
 	/// </summary>
 	[SecurityCritical]
-	internal static unsafe LanguageSupport* ConstructLanguageSupport(LanguageSupport* t) {
-		AllocHandle((HandleHolder*)t);
-		return t;
+	internal static unsafe LanguageSupport* ConstructLanguageSupport(LanguageSupport* support) {
+		AllocHandle((HandleHolder*)support);
+		return support;
 	}
 
 	[SecurityCritical]
-	internal static unsafe void DestructLanguageSupport(LanguageSupport* t) {
-		FreeHandle((HandleHolder*)t);
+	internal static unsafe void DestructLanguageSupport(LanguageSupport* support) {
+		FreeHandle((HandleHolder*)support);
 	}
 
 	/// <summary>
@@ -687,13 +681,13 @@ internal partial class Module1 {
 	[SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
-	internal static unsafe void InitializeLanguageSupport(LanguageSupport* t) {
+	internal static unsafe void InitializeLanguageSupport(LanguageSupport* support) {
 		bool flag = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try {
 			// Stores the generic message first. A later stage such as the default-domain or
 			// unload-event setup overwrites it with a more specific one before running.
-			SetHandleTarget((HandleHolder*)t, "The C++ module failed to load.\n");
+			SetHandleTarget((HandleHolder*)support, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try {
 			}
@@ -701,73 +695,63 @@ internal partial class Module1 {
 				Interlocked.Increment(ref s_domainCount);
 				flag = true;
 			}
-			InitializeModuleCore(t);
+			InitializeModuleCore(support);
 		}
 		catch (Exception exception) {
 			// Cleanup decrements s_domainCount, so it must run only after the finally above has incremented
 			// it.
 			if (flag) {
-				Cleanup(t, exception);
+				Cleanup(support, exception);
 			}
 			// Reads back whichever message the last stage to start stored in the handle.
-			string errorMessage = GetHandleTarget((HandleHolder*)t);
-			ThrowModuleLoadException(errorMessage, exception);
+			ThrowModuleLoadException(GetHandleTarget((HandleHolder*)support), exception);
 		}
 		catch {
 			if (flag) {
-				Cleanup(t, null);
+				Cleanup(support, null);
 			}
-			string errorMessage2 = GetHandleTarget((HandleHolder*)t);
-			ThrowModuleLoadException(errorMessage2, null);
+			ThrowModuleLoadException(GetHandleTarget((HandleHolder*)support), null);
 		}
 	}
 
 	/// <summary>
-	/// Stores a new GCHandle with a null target in the first 8 bytes of t. It stays allocated until
-	/// FreeHandle, and SetHandleTarget and GetHandleTarget need it to be live.
+	/// Stores a new GCHandle with a null target in the first 8 bytes of holder. It stays allocated
+	/// until FreeHandle, and SetHandleTarget and GetHandleTarget need it to be live.
 	/// </summary>
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe HandleHolder* AllocHandle(HandleHolder* t) {
-		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)t = (long)(void*)intPtr;
-		return t;
+	internal static unsafe HandleHolder* AllocHandle(HandleHolder* holder) {
+		*(long*)holder = (long)(IntPtr)GCHandle.Alloc(null);
+		return holder;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeHandle(HandleHolder* t) {
-		void* value = (void*)(*(long*)t);
-		IntPtr value2 = new IntPtr(value);
-		GCHandle gCHandle = (GCHandle)value2;
-		gCHandle.Free();
-		*(long*)t = 0L;
+	internal static unsafe void FreeHandle(HandleHolder* holder) {
+		GCHandle handle = (GCHandle)new IntPtr(*(long*)holder);
+		handle.Free();
+		*(long*)holder = 0L;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe HandleHolder* SetHandleTarget(HandleHolder* x, string t) {
-		long value = *(long*)x;
-		IntPtr value2 = new IntPtr(value);
-		GCHandle gCHandle = (GCHandle)value2;
-		gCHandle.Target = t;
-		return x;
+	internal static unsafe HandleHolder* SetHandleTarget(HandleHolder* holder, string value) {
+		GCHandle handle = (GCHandle)new IntPtr(*(long*)holder);
+		handle.Target = value;
+		return holder;
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe string GetHandleTarget(HandleHolder* t) {
-		void* value = (void*)(*(long*)t);
-		IntPtr value2 = new IntPtr(value);
-		GCHandle gCHandle = (GCHandle)value2;
-		return (string)gCHandle.Target;
+	internal static unsafe string GetHandleTarget(HandleHolder* holder) {
+		GCHandle handle = (GCHandle)new IntPtr(*(long*)holder);
+		return (string)handle.Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal static unsafe ValueType GetLockHandle() {
-		if (Module1.lockHandle != null) {
-			IntPtr value2 = new IntPtr(Module1.lockHandle);
-			return GCHandle.FromIntPtr(value2);
+		if (lockHandle != null) {
+			return GCHandle.FromIntPtr(new IntPtr(lockHandle));
 		}
 		return null;
 	}
@@ -775,7 +759,7 @@ internal partial class Module1 {
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal static unsafe void SetLockObject(object value) {
-		Module1.lockHandle = (void*)0;
+		lockHandle = null;
 		StoreLockObject(value);
 	}
 
@@ -795,16 +779,16 @@ internal partial class Module1 {
 	internal unsafe static void AddLockRef() {
 		if (!IsLockInitialized()) {
 			SetLockObject(new object());
-			Module1.lockCount = 0;
+			lockCount = 0;
 		}
-		Module1.lockCount++;
+		lockCount++;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal unsafe static void ReleaseLockRef() {
-		Module1.lockCount--;
-		if (Module1.lockCount == 0) {
+		lockCount--;
+		if (lockCount == 0) {
 			DestroyLockObject();
 		}
 	}
@@ -867,13 +851,12 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal unsafe static int _initatexit_m() {
-		bool flag = true;
 		int result = 0;
-		if (AcquireLock() == flag) {
+		if (AcquireLock()) {
 			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			Module1.s_exitListBegin = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
-			Module1.s_exitListEnd = Module1.s_exitListBegin;
-			Module1.s_exitListSize = 32uL;
+			s_exitListBegin = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			s_exitListEnd = s_exitListBegin;
+			s_exitListSize = 32uL;
 			result = 1;
 		}
 		return result;
@@ -884,12 +867,11 @@ internal partial class Module1 {
 	internal unsafe static int _initatexit_app_domain() {
 		// Same layout as _initatexit_m: 32 slots in 256 bytes, begin equal to end for an empty
 		// list, stored encoded. This one returns 1 whether or not the lock was taken.
-		bool flag = true;
-		if (AcquireLock() == flag) {
+		if (AcquireLock()) {
 			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			Module1.__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
-			Module1.__onexitend_app_domain = Module1.__onexitbegin_app_domain;
-			Module1.__exit_list_size_app_domain = 32uL;
+			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			__onexitend_app_domain = __onexitbegin_app_domain;
+			__exit_list_size_app_domain = 32uL;
 		}
 		return 1;
 	}
@@ -906,7 +888,7 @@ internal partial class Module1 {
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static unsafe delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken) {
-		ModuleHandle moduleHandle = Module1.GetModuleHandle();
+		ModuleHandle moduleHandle = GetModuleHandle();
 		RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
 		IntPtr functionPointer = runtimeMethodHandle.GetFunctionPointer();
 		return (delegate*<void*>)functionPointer.ToPointer();
